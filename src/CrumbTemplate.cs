@@ -1,0 +1,106 @@
+using System;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Text.RegularExpressions;
+using System.Web;
+
+namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
+{
+  /// <summary>
+  /// Item template for one breadcrumb. It shows "name:value" and a link marked "x" that reloads the
+  /// page with that filter removed from the query string.
+  /// </summary>
+  public class CrumbTemplate:Control,INamingContainer, ITemplate
+  {
+    private ListItemType _type;
+    private string _cssClass;
+    private string _qs;
+    private string _path;
+
+    #region constructor
+    public CrumbTemplate(ListItemType type,string cssClass)
+    {
+      _type = type;
+      _cssClass = cssClass;
+
+      // The query string and path are captured once, when the template is built. Every link then
+      // starts from the same decoded query string, so each link removes only its own filter.
+      _qs = HttpUtility.UrlDecode(HttpContext.Current.Request.QueryString.ToString());
+      _path = HttpContext.Current.Request.Url.AbsolutePath;
+    }
+    #endregion
+    #region ITemplate Members
+
+    public void InstantiateIn(Control container)
+    {
+      HyperLink _link = new HyperLink();
+      _link.Text = "x";//kills link
+      _link.EnableViewState = false;
+
+      Label _facet = new Label();
+      _facet.EnableViewState = false;
+
+      switch(_type)
+      {
+        case  ListItemType.Header :
+          break;
+        case ListItemType.Item :
+          _link.DataBinding += new EventHandler(link_DataBinding);
+          _facet.DataBinding += new EventHandler(facet_DataBinding);
+
+          container.Controls.Add(new LiteralControl(string.Format("<SPAN class=\"{0}\">",_cssClass)));
+          container.Controls.Add(_facet);
+          container.Controls.Add(new LiteralControl("<SUP>("));
+          container.Controls.Add(_link);
+          container.Controls.Add(new LiteralControl(")</SUP></SPAN>"));
+          break;
+        case ListItemType.AlternatingItem :
+          break;
+        case ListItemType.Footer :
+          break;
+      }
+    }
+
+    private void facet_DataBinding(object sender, EventArgs e)
+    {
+      Label obj = (Label)sender;
+      IDataItemContainer row = (IDataItemContainer)obj.NamingContainer;
+      System.Collections.DictionaryEntry m_kvPair = (System.Collections.DictionaryEntry)row.DataItem;
+
+      string facetName = m_kvPair.Key.ToString();
+      string facetValue = m_kvPair.Value.ToString();
+
+      obj.Text = string.Format("{0}:{1}",facetName,facetValue);
+    }
+    private void link_DataBinding(object sender, EventArgs e)
+    {
+      HyperLink obj = (HyperLink)sender;
+      IDataItemContainer row = (IDataItemContainer)obj.NamingContainer;
+      // The row must be a DictionaryEntry, which is what binding a ListDictionary yields.
+      System.Collections.DictionaryEntry m_kvPair = (System.Collections.DictionaryEntry)row.DataItem;
+
+      string facetName = m_kvPair.Key.ToString();
+      string facetValue = m_kvPair.Value.ToString();
+
+      obj.NavigateUrl = GetUrl(facetName,facetValue);
+    }
+    #endregion
+
+    private string GetUrl(string facetName, string facetValue) 
+    {
+      string url = _path;
+
+      // The facet value is used as a regex pattern without escaping, so characters such as '.',
+      // '(' or '+' in a value change what is matched.
+      string find = facetName + ":\"" + facetValue + "\"";
+      Regex reg = new Regex(find);
+        // The remaining query string is still in decoded form, so spaces and quotes go into the
+        // URL as they are.
+        url = url + "?" + reg.Replace(_qs,"");
+
+			// Removing a filter can leave two spaces where it stood. Only one pair is collapsed
+			// per occurrence, so three spaces become two.
+			return url.Replace("  "," ");
+    }    
+	}
+}
