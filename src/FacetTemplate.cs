@@ -85,9 +85,9 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
             else
                 link.Text = value;
             link.CommandName = "SelectFacet";
-            // The command argument carries the hit count rather than the facet text. A handler of
-            // "SelectFacet" receives only that number.
-            link.CommandArgument = m_facInfo.Value.ToString();
+            // The command argument carries the facet text, so a handler of "SelectFacet" knows
+            // which facet was clicked.
+            link.CommandArgument = m_facInfo.Key;
         }
     }
 }
