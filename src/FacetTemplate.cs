@@ -47,7 +47,7 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
                         "\" width=\"100%\">\r\n                            <tr>\r\n                                <td nowrap=\"nowrap\" width=\"100%\">"));
                     container.Controls.Add(link);
                     container.Controls.Add(hits);
-                    container.Controls.Add(new LiteralControl("</table></td></tr>"));
+                    container.Controls.Add(new LiteralControl("</td></tr></table>"));
                     hits.DataBinding += new EventHandler(hits_DataBinding);
                     break;
                 case ListItemType.AlternatingItem:

@@ -40,7 +40,7 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
           container.Controls.Add(new LiteralControl("\r\n                        <table border=\"0\" cellpadding=\"0\" cellspacing=\"0\" class=\"" + _cssClass +
             "\" width=\"100%\">\r\n                            <tr>\r\n                                <td width=\"100%\">"));
           container.Controls.Add(header);
-          container.Controls.Add(new LiteralControl("</table></td></tr>"));
+          container.Controls.Add(new LiteralControl("</td></tr></table>"));
 
           break;
         case ListItemType.Separator :
