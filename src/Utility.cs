@@ -91,8 +91,10 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
       if(!string.IsNullOrEmpty(query.Keywords))
         searchQuery.Add(query.Keywords);
 
+      // A repeated name gives one filter per value, as it was read, so the query parses the same.
       foreach(string prop in query.Properties)
-        searchQuery.Add(string.Format("{0}:\"{1}\"", prop, query.Properties[prop]));
+        foreach(string value in query.Properties.GetValues(prop))
+          searchQuery.Add(string.Format("{0}:\"{1}\"", prop, value));
       
       //create query:
       if(searchQuery.Count > 0)

@@ -94,6 +94,8 @@ namespace ExtendedSearch.WebControls.Tests
 
       Assert.Equal("Search for:cars", Header(part).Text);
       Assert.Equal(new[] { "a:x,z", "b:y" }, CrumbTexts(part));
+      // Rebuilt and parsed again, the query keeps both filters.
+      Assert.Equal("k=cars+a%3a%22x%22+a%3a%22z%22+b%3a%22y%22", Utility.BuildQueryString(Utility.ExtractQuery()));
     }
 
     [Fact]
