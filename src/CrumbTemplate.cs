@@ -3,6 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Text.RegularExpressions;
 using System.Web;
+using System.Collections.Specialized;
 
 namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
 {
@@ -14,7 +15,7 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
   {
     private ListItemType _type;
     private string _cssClass;
-    private string _qs;
+    private string _qs = string.Empty;
     private string _path;
 
     #region constructor
@@ -23,9 +24,12 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
       _type = type;
       _cssClass = cssClass;
 
-      // The query string and path are captured once, when the template is built. Every link then
-      // starts from the same decoded query string, so each link removes only its own filter.
-      _qs = HttpUtility.UrlDecode(HttpContext.Current.Request.QueryString.ToString());
+      // The query string and path are captured once, when the template is built. Every name and
+      // value is encoded as GetUrl encodes a filter, so each link removes only its own filter.
+      NameValueCollection query = HttpContext.Current.Request.QueryString;
+      foreach (string name in query)
+        foreach (string value in query.GetValues(name))
+          _qs += (_qs.Length > 0 ? "&" : "") + HttpUtility.UrlEncode(name) + "=" + HttpUtility.UrlEncode(value);
       _path = HttpContext.Current.Request.Url.AbsolutePath;
     }
     #endregion
@@ -70,7 +74,7 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
       string facetName = m_kvPair.Key.ToString();
       string facetValue = m_kvPair.Value.ToString();
 
-      obj.Text = string.Format("{0}:{1}",facetName,facetValue);
+      obj.Text = HttpUtility.HtmlEncode(string.Format("{0}:{1}",facetName,facetValue));
     }
     private void link_DataBinding(object sender, EventArgs e)
     {
@@ -90,17 +94,17 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
     {
       string url = _path;
 
-      // The facet value is used as a regex pattern without escaping, so characters such as '.',
-      // '(' or '+' in a value change what is matched.
-      string find = facetName + ":\"" + facetValue + "\"";
-      Regex reg = new Regex(find);
-        // The remaining query string is still in decoded form, so spaces and quotes go into the
-        // URL as they are.
+      // Each filter is encoded and escaped, so it is matched as plain text. A crumb merged from a
+      // repeated name, such as a:"x,z", stands for a:"x" and a:"z" and removes both.
+      string find = string.Empty;
+      foreach (string value in facetValue.Split(','))
+        find += "|" + Regex.Escape(HttpUtility.UrlEncode(facetName + ":\"" + value + "\""));
+      Regex reg = new Regex(find.Substring(1));
         url = url + "?" + reg.Replace(_qs,"");
 
-			// Removing a filter can leave two spaces where it stood. Only one pair is collapsed
-			// per occurrence, so three spaces become two.
-			return url.Replace("  "," ");
+			// Removing a filter can leave two encoded spaces ("++") where it stood. Only one pair is
+			// collapsed per occurrence, so three become two.
+			return url.Replace("++","+");
     }    
 	}
 }

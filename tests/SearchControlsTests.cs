@@ -76,8 +76,8 @@ namespace ExtendedSearch.WebControls.Tests
 
       List<DataListItem> items = CrumbItems(part);
       Assert.Equal("<SPAN class=\"facet\">", ((LiteralControl)items[0].Controls[0]).Text);
-      Assert.Equal("/results.aspx?k=cars Make:\"ford\"&s=All", ((HyperLink)items[0].Controls[3]).NavigateUrl);
-      Assert.Equal("/results.aspx?k=cars Color:\"red\" &s=All", ((HyperLink)items[1].Controls[3]).NavigateUrl);
+      Assert.Equal("/results.aspx?k=cars+Make%3a%22ford%22&s=All", ((HyperLink)items[0].Controls[3]).NavigateUrl);
+      Assert.Equal("/results.aspx?k=cars+Color%3a%22red%22+&s=All", ((HyperLink)items[1].Controls[3]).NavigateUrl);
 
       // The list holds item, separator, item.
       DataListItem separator = (DataListItem)crumbs.Controls[1];
@@ -94,8 +94,24 @@ namespace ExtendedSearch.WebControls.Tests
 
       Assert.Equal("Search for:cars", Header(part).Text);
       Assert.Equal(new[] { "a:x,z", "b:y" }, CrumbTexts(part));
+      Assert.Equal("/results.aspx?k=cars+b%3a%22y%22+more+", ((HyperLink)CrumbItems(part)[0].Controls[3]).NavigateUrl);
       // Rebuilt and parsed again, the query keeps both filters.
       Assert.Equal("k=cars+a%3a%22x%22+a%3a%22z%22+b%3a%22y%22", Utility.BuildQueryString(Utility.ExtractQuery()));
+    }
+
+    [Fact]
+    public void CrumbTextIsEncodedAndItsLinkRemovesAFilterWithAnyText()
+    {
+      BreadCrumbs("k=AT%26T+Dept%3a%22R%26D+(old)%22&s=All");
+      DataList list = new DataList();
+      list.ItemTemplate = new CrumbTemplate(ListItemType.Item, "facet");
+      System.Collections.Specialized.ListDictionary filters = new System.Collections.Specialized.ListDictionary();
+      filters.Add("Dept", "R&D (old)");
+      list.DataSource = filters;
+      list.DataBind();
+
+      Assert.Equal("Dept:R&amp;D (old)", ((Label)list.Items[0].Controls[1]).Text);
+      Assert.Equal("/results.aspx?k=AT%26T+&s=All", ((HyperLink)list.Items[0].Controls[3]).NavigateUrl);
     }
 
     [Fact]
