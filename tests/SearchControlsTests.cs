@@ -95,7 +95,7 @@ namespace ExtendedSearch.WebControls.Tests
       Assert.Equal("Search for:cars", Header(part).Text);
       Assert.Equal(new[] { "a:x,z", "b:y" }, CrumbTexts(part));
       Assert.Equal("/results.aspx?k=cars+b%3a%22y%22+more+", ((HyperLink)CrumbItems(part)[0].Controls[3]).NavigateUrl);
-      // Rebuilt and parsed again, the query keeps both filters.
+      // Rebuilt, the query writes each value of the repeated name as a filter of its own.
       Assert.Equal("k=cars+a%3a%22x%22+a%3a%22z%22+b%3a%22y%22", Utility.BuildQueryString(Utility.ExtractQuery()));
     }
 
