@@ -37,25 +37,25 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
 
     public void InstantiateIn(Control container)
     {
-      HyperLink _link = new HyperLink();
-      _link.Text = "x";//kills link
-      _link.EnableViewState = false;
+      HyperLink link = new HyperLink();
+      link.Text = "x";//kills link
+      link.EnableViewState = false;
 
-      Label _facet = new Label();
-      _facet.EnableViewState = false;
+      Label facet = new Label();
+      facet.EnableViewState = false;
 
       switch(_type)
       {
         case  ListItemType.Header :
           break;
         case ListItemType.Item :
-          _link.DataBinding += new EventHandler(link_DataBinding);
-          _facet.DataBinding += new EventHandler(facet_DataBinding);
+          link.DataBinding += new EventHandler(link_DataBinding);
+          facet.DataBinding += new EventHandler(facet_DataBinding);
 
           container.Controls.Add(new LiteralControl(string.Format("<SPAN class=\"{0}\">",_cssClass)));
-          container.Controls.Add(_facet);
+          container.Controls.Add(facet);
           container.Controls.Add(new LiteralControl("<SUP>("));
-          container.Controls.Add(_link);
+          container.Controls.Add(link);
           container.Controls.Add(new LiteralControl(")</SUP></SPAN>"));
           break;
         case ListItemType.AlternatingItem :
@@ -67,26 +67,26 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
 
     private void facet_DataBinding(object sender, EventArgs e)
     {
-      Label obj = (Label)sender;
-      IDataItemContainer row = (IDataItemContainer)obj.NamingContainer;
-      System.Collections.DictionaryEntry m_kvPair = (System.Collections.DictionaryEntry)row.DataItem;
+      Label label = (Label)sender;
+      IDataItemContainer row = (IDataItemContainer)label.NamingContainer;
+      System.Collections.DictionaryEntry pair = (System.Collections.DictionaryEntry)row.DataItem;
 
-      string facetName = m_kvPair.Key.ToString();
-      string facetValue = m_kvPair.Value.ToString();
+      string facetName = pair.Key.ToString();
+      string facetValue = pair.Value.ToString();
 
-      obj.Text = HttpUtility.HtmlEncode(string.Format("{0}:{1}",facetName,facetValue));
+      label.Text = HttpUtility.HtmlEncode(string.Format("{0}:{1}",facetName,facetValue));
     }
     private void link_DataBinding(object sender, EventArgs e)
     {
-      HyperLink obj = (HyperLink)sender;
-      IDataItemContainer row = (IDataItemContainer)obj.NamingContainer;
+      HyperLink link = (HyperLink)sender;
+      IDataItemContainer row = (IDataItemContainer)link.NamingContainer;
       // The row must be a DictionaryEntry, which is what binding a ListDictionary yields.
-      System.Collections.DictionaryEntry m_kvPair = (System.Collections.DictionaryEntry)row.DataItem;
+      System.Collections.DictionaryEntry pair = (System.Collections.DictionaryEntry)row.DataItem;
 
-      string facetName = m_kvPair.Key.ToString();
-      string facetValue = m_kvPair.Value.ToString();
+      string facetName = pair.Key.ToString();
+      string facetValue = pair.Value.ToString();
 
-      obj.NavigateUrl = GetUrl(facetName,facetValue);
+      link.NavigateUrl = GetUrl(facetName,facetValue);
     }
     #endregion
 

@@ -61,19 +61,19 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
         {
             Label lbl = (Label)sender;
             IDataItemContainer row = (IDataItemContainer)lbl.NamingContainer;
-            System.Collections.Generic.KeyValuePair<string, int> m_facInfo =
+            System.Collections.Generic.KeyValuePair<string, int> facet =
                 (System.Collections.Generic.KeyValuePair<string, int>)row.DataItem;
             // The hit count renders as " (n)" straight after the link, for example " (42)".
-            lbl.Text = " (" + m_facInfo.Value.ToString() + ")";
+            lbl.Text = " (" + facet.Value.ToString() + ")";
         }
 
         private void link_DataBinding(object sender, EventArgs e)
         {
             LinkButton link = (LinkButton)sender;
             IDataItemContainer row = (IDataItemContainer)link.NamingContainer;
-            System.Collections.Generic.KeyValuePair<string, int> m_facInfo =
+            System.Collections.Generic.KeyValuePair<string, int> facet =
                 (System.Collections.Generic.KeyValuePair<string, int>)row.DataItem;
-            string value = m_facInfo.Key;
+            string value = facet.Key;
             // Labels longer than _cropMax are cut to _cropMax characters plus "...", with the full
             // text kept in the tooltip. With the default of 20, a 25-character value shows its
             // first 20 characters followed by "...".
@@ -87,7 +87,7 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
             link.CommandName = "SelectFacet";
             // The command argument carries the facet text, so a handler of "SelectFacet" knows
             // which facet was clicked.
-            link.CommandArgument = m_facInfo.Key;
+            link.CommandArgument = facet.Key;
         }
     }
 }
