@@ -163,8 +163,7 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
         dl.DataSource = ld;
         dl.DataBind();
 
-        HtmlTable facets = BreadCrumbsTable(header,dl);
-        this.Controls.Add(facets);
+        this.Controls.Add(BreadCrumbsTable(header,dl));
       }
       }
       catch(Exception exc)
@@ -189,24 +188,24 @@ namespace Microsoft.SharePoint.Portal.ExtendedSearch.WebControls
       table.CellSpacing = 0;
       table.Border = 0;
 
-      HtmlTableRow row = new HtmlTableRow();
+      HtmlTableRow headerRow = new HtmlTableRow();
       HtmlTableCell headerCell = new HtmlTableCell();
       headerCell.Controls.Add(keyword);
       headerCell.NoWrap = true;
 
-      row.Cells.Add(headerCell);
-      table.Rows.Add(row);
+      headerRow.Cells.Add(headerCell);
+      table.Rows.Add(headerRow);
 
       //metas:
-      HtmlTableRow row1 = new HtmlTableRow();
+      HtmlTableRow metasRow = new HtmlTableRow();
       HtmlTableCell metasCell = new HtmlTableCell();
       metasCell.NoWrap = true;
 
       metasCell.Controls.Add(metas);
-      row1.Cells.Add(metasCell);
+      metasRow.Cells.Add(metasCell);
 
 
-      table.Rows.Add(row1);
+      table.Rows.Add(metasRow);
 
       return table;
     }    
